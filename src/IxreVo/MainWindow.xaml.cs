@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
@@ -48,14 +49,25 @@ namespace IxreVo
 
         /// <summary>
         /// Kills every process named AlririoOLEDCare so the installer can replace its files; always
-        /// returns true, whether zero or several were found.
+        /// returns true, whether zero or several were found, and skips one that cannot be killed.
         /// </summary>
         private bool StopAlririoOLEDCare_Exe()
         {
             Process[] processes_Acerwindowsservice = Process.GetProcessesByName("AlririoOLEDCare");
             foreach (Process process in processes_Acerwindowsservice)
             {
-                process.Kill();
+                try
+                {
+                    process.Kill();
+                }
+                catch (Win32Exception)
+                {
+                    // An elevated instance cannot be killed from here; the installer then meets it.
+                }
+                catch (InvalidOperationException)
+                {
+                    // It exited between the lookup and the kill.
+                }
             }
 
             return true;
@@ -84,15 +96,21 @@ namespace IxreVo
             {
                 FileStream afstreamToMove = new FileStream(strSavingTotalPath, FileMode.CreateNew);
 
-                // Copies byte by byte for stream.Length bytes, so the output is exactly the
-                // resource size.
-                for (int i = 0; i < stream.Length; i++)
+                try
                 {
-                    afstreamToMove.WriteByte((byte)stream.ReadByte());
+                    // Copies byte by byte for stream.Length bytes, so the output is exactly the
+                    // resource size.
+                    for (int i = 0; i < stream.Length; i++)
+                    {
+                        afstreamToMove.WriteByte((byte)stream.ReadByte());
+                    }
                 }
-
-                stream.Close();
-                afstreamToMove.Close();
+                finally
+                {
+                    // Closed even when a write fails, so a retry can delete the file.
+                    stream.Close();
+                    afstreamToMove.Close();
+                }
 
                 return true;
             }
@@ -117,7 +135,15 @@ namespace IxreVo
             cmd_run.StartInfo.Arguments = CMD;
             cmd_run.StartInfo.CreateNoWindow = true;
             cmd_run.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-            cmd_run.Start(); 
+            try
+            {
+                cmd_run.Start();
+            }
+            catch (Win32Exception)
+            {
+                // The user declined the elevation prompt, so msiexec never ran.
+                return false;
+            }
             cmd_run.WaitForExit();
             int uninstall_code = cmd_run.ExitCode;
             cmd_run.Close();
@@ -205,7 +231,17 @@ namespace IxreVo
                 UiSetting_Default();
             });
 
-            GetEmbeddedResourceToFile(g_strEmbeddedResource, g_strTarget_Dir, g_strTarget_Name);
+            try
+            {
+                GetEmbeddedResourceToFile(g_strEmbeddedResource, g_strTarget_Dir, g_strTarget_Name);
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                // The folder is not writable or the previous file is locked, so this package is
+                // not in place to install.
+                UiSetting_Fail();
+                return;
+            }
             AnimateProgressBarToImmediate(15, 0.5);
             StopAlririoOLEDCare_Exe();
             AnimateProgressBarToImmediate(30, 0.5, () => 
