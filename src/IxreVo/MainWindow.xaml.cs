@@ -53,8 +53,8 @@ namespace IxreVo
         /// </summary>
         private bool StopAlririoOLEDCare_Exe()
         {
-            Process[] processes_Acerwindowsservice = Process.GetProcessesByName("AlririoOLEDCare");
-            foreach (Process process in processes_Acerwindowsservice)
+            Process[] processes_AlririoOLEDCare = Process.GetProcessesByName("AlririoOLEDCare");
+            foreach (Process process in processes_AlririoOLEDCare)
             {
                 try
                 {
@@ -145,11 +145,11 @@ namespace IxreVo
                 return false;
             }
             cmd_run.WaitForExit();
-            int uninstall_code = cmd_run.ExitCode;
+            int exit_code = cmd_run.ExitCode;
             cmd_run.Close();
             // Any nonzero msiexec exit code counts as failure, including codes that only request a
             // reboot.
-            if (uninstall_code != 0)
+            if (exit_code != 0)
             {   
                 return false;
             }
