@@ -16,7 +16,7 @@ namespace GaltaRia
         /// language_code keeps whatever the caller passed in; on a missing key or any exception it
         /// is set to "" and false is returned.
         /// </summary>
-        public static bool Get_OS_Launguage(ref string language_code)
+        public static bool Get_Test_Language(ref string language_code)
         {
             try
             {

@@ -35,7 +35,7 @@ namespace Resource_Helper
             // A value from the registry replaces the system language for testing, so a machine can
             // show any supported language without changing its Windows culture.
             string testing_lang = null;
-            if (GaltaRia.Alririo_ReadWriteRegistry.Get_OS_Launguage(ref testing_lang))
+            if (GaltaRia.Alririo_ReadWriteRegistry.Get_Test_Language(ref testing_lang))
             {
                 // The lookup can return true while leaving testing_lang null when the key exists
                 // but has no test value; the null check keeps the system language in that case.

@@ -7,7 +7,7 @@ namespace IxreVo.Tests
     public class RegistryTests
     {
         [Fact]
-        public void Get_OS_Launguage_ReadsLanguageTestFromTheAppSettingKey()
+        public void Get_Test_Language_ReadsLanguageTestFromTheAppSettingKey()
         {
             // A key of the test's own, so no real setting of the utility is touched.
             string location = Alririo_ReadWriteRegistry.APP_SETTING_LOCATION;
@@ -16,19 +16,19 @@ namespace IxreVo.Tests
             try
             {
                 string language_code = "en";
-                Assert.False(Alririo_ReadWriteRegistry.Get_OS_Launguage(ref language_code));
+                Assert.False(Alririo_ReadWriteRegistry.Get_Test_Language(ref language_code));
                 Assert.Equal("", language_code);
 
                 Registry.CurrentUser.CreateSubKey(testLocation).Close();
                 language_code = "en";
-                Assert.True(Alririo_ReadWriteRegistry.Get_OS_Launguage(ref language_code));
+                Assert.True(Alririo_ReadWriteRegistry.Get_Test_Language(ref language_code));
                 Assert.Equal("en", language_code);
 
                 using (RegistryKey key = Registry.CurrentUser.CreateSubKey(testLocation))
                 {
                     key.SetValue("Language_Test", "de");
                 }
-                Assert.True(Alririo_ReadWriteRegistry.Get_OS_Launguage(ref language_code));
+                Assert.True(Alririo_ReadWriteRegistry.Get_Test_Language(ref language_code));
                 Assert.Equal("de", language_code);
             }
             finally
