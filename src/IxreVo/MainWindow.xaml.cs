@@ -163,14 +163,11 @@ namespace IxreVo
         /// </summary>
         private void AnimateProgressBarToImmediate(double targetValue, double dDuration = 0.5, Action onCompleted = null)
         {
-            double fromValue = ProgreessBar_Status.Value;
-            Duration d = TimeSpan.FromSeconds(dDuration);
-
             var anim = new DoubleAnimation
             {
-                From = fromValue,
+                From = ProgreessBar_Status.Value,
                 To = targetValue,
-                Duration = d,
+                Duration = TimeSpan.FromSeconds(dDuration),
                 EasingFunction = new QuadraticEase { EasingMode = EasingMode.EaseInOut } // 想要平滑就開；想要線性就拿掉
             };
 

@@ -25,11 +25,10 @@ namespace Resource_Helper
 
             // Only the two-letter code drives the switch, so "de-AT" and "de-DE" both load
             // de-DE.xaml; the full name is kept just for the pt and zh splits below.
-            string SysLanguageTwoLetterISOLanguageName = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
             string SysLanguageName = System.Globalization.CultureInfo.CurrentCulture.Name;
             ResourceDictionary newLangResource = new ResourceDictionary();
 
-            string language = SysLanguageTwoLetterISOLanguageName;
+            string language = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
 
             #region [For AU machine testing in Office environment, reading the regisetry]
             // A value from the registry replaces the system language for testing, so a machine can
